@@ -829,6 +829,7 @@ namespace Summary.Lanvelor
     using OrchardCore.Navigation;
     using OrchardCore.Security.Permissions;
     using OrchardCore.Settings;
+    using OrchardCore.Workflows;
     using Summary.Lanvelor.Services;
     using Summary.Lanvelor.Settings;
 
@@ -840,6 +841,9 @@ namespace Summary.Lanvelor
         public override void ConfigureServices(IServiceCollection services)
         {
             #region Accounting Service
+
+            // Register Http Request Client
+            services.AddHttpClient<HttpRequestClient>();
 
             // Register Quote Service
             services.AddScoped<IQuoteService, QuoteService>();

@@ -4,7 +4,6 @@ using Microsoft.Extensions.Options;
 using OrchardCore.Data;
 using OrchardCore.Workflows;
 using Summary.Lanvelor.Settings;
-using Summary.Lanvelor.Workflows.Task.FiscalYear.GetAll;
 using System;
 using System.Collections.Generic;
 using System.Linq;

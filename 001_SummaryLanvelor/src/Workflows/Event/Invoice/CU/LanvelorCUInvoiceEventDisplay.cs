@@ -1,5 +1,4 @@
 using OrchardCore.Workflows.Abstractions.Models;
-using OrchardCore.Workflows.Descriptors;
 using OrchardCore.Workflows.Display;
 using OrchardCore.Workflows.Models;
 

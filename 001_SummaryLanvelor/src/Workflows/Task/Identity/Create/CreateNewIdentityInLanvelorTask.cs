@@ -1,6 +1,5 @@
 using OrchardCore.Workflows.Activities;
 using OrchardCore.Workflows.Abstractions.Models;
-using OrchardCore.Workflows.Attributes;
 using OrchardCore.Workflows.Models;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using OrchardCore.Modules;
 using OrchardCore.Workflows.Helpers;
-using OrchardCore.Workflows.Descriptors;
 using OrchardCore.Workflows.Display;
 using OrchardCore.Workflows.Models;
 

@@ -10,11 +10,6 @@ using OrchardCore.Workflows.Models;
 
 namespace Summary.Lanvelor.Workflows.Task.Product.Get.Details
 {
-    public class GetProductDetailsInLanvelorTaskViewModel : BaseTaskViewModel
-    {
-        [Required]
-        public string Filter { get; set; }
-    }
     /// <summary>
     /// Copies settings between the get-details task and its editor.
     /// </summary>

@@ -1,0 +1,34 @@
+using System.IO;
+using System.Linq;
+using OrchardCore.Modules;
+using OrchardCore.Workflows.Activities;
+using Xunit;
+
+namespace Summary.Lanvelor.Tests
+{
+    // ModuleTests
+    public class ModuleTests
+    {
+        [Fact]
+        public void EnablingTheModuleLoadsEveryFeatureAndItsActivities()
+        {
+            using var host = new ModuleHost(typeof(Lanvelor).Assembly, Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+
+            var features = host.Features.Select(x => x.Id).ToList();
+            Assert.Equal(12, features.Count);
+            Assert.Equal(Lanvelor.Features.Lanvelor, features[0]);
+
+            var names = new[]
+            {
+                "CreateNewIdentityInLanvelorTask", "GetIdentityDetailsByInLanvelorTask", "IdentityExistInLanvelorTask",
+                "CreateNewInvoiceInLanvelorTask", "CreateProductInLanvelorTask", "CheckProductIsExistInLanvelorTask",
+                "GetProductDetailsInLanvelorTask", "UpdateProductDetailsInLanvelorTask", "CreateQuoteInLanvelorTask",
+                "LanvelorCUProductEvent", "LanvelorCUInvoiceEvent",
+            };
+            foreach (var name in names)
+            {
+                Assert.Equal(name, host.CreateActivity(name).Name);
+            }
+        }
+    }
+}
