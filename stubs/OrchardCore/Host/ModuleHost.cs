@@ -43,7 +43,7 @@ namespace OrchardCore.Modules
         private readonly string _sitePath;
         private readonly string _userName;
         private readonly ILoggerProvider _loggerProvider;
-        private readonly HttpContextAccessor _http = new HttpContextAccessor();
+        private readonly CurrentRequest _http = new CurrentRequest();
         private ServiceProvider _services;
         private IServiceScope _scope;
 
@@ -108,6 +108,7 @@ namespace OrchardCore.Modules
             var services = new ServiceCollection();
             services.AddLogging(builder =>
             {
+                builder.AddFilter("System.Net.Http", LogLevel.Warning);
                 if (_loggerProvider != null) builder.AddProvider(_loggerProvider);
                 else builder.AddSimpleConsole(x => x.SingleLine = true);
             });
@@ -245,6 +246,12 @@ namespace OrchardCore.Modules
         {
             _scope?.Dispose();
             _services?.Dispose();
+        }
+
+        // The current request, one for the host's whole life rather than one per async flow.
+        private class CurrentRequest : IHttpContextAccessor
+        {
+            public HttpContext HttpContext { get; set; }
         }
     }
 }
