@@ -12,7 +12,7 @@ namespace Summary.Lanvelor.Tests
         [Fact]
         public void EnablingTheModuleLoadsEveryFeatureAndItsActivities()
         {
-            using var host = new ModuleHost(typeof(Lanvelor).Assembly, Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+            var host = new TestHost().Host;
 
             var features = host.Features.Select(x => x.Id).ToList();
             Assert.Equal(12, features.Count);
