@@ -26,10 +26,11 @@ public static class Server
     {
         var builder = WebApplication.CreateBuilder(args);
         builder.Logging.SetMinimumLevel(LogLevel.Warning);
-        var app = builder.Build();
-        var data = JsonNode.Parse(File.ReadAllText(app.Configuration["data"] ?? "data.json"), Options)!.AsObject();
+        var data = JsonNode.Parse(File.ReadAllText(builder.Configuration["data"] ?? "data.json"), Options)!.AsObject();
         var users = data["Users"]!.AsArray();
         var databases = data["Databases"]!.AsObject().ToDictionary(x => x.Key, x => new Database(x.Key, x.Value!.AsObject()));
+        builder.Services.AddSingleton(databases);
+        var app = builder.Build();
         var tokens = new Dictionary<string, Database>();
         var gate = new object();
 

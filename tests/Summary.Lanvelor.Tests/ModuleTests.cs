@@ -29,6 +29,8 @@ namespace Summary.Lanvelor.Tests
             {
                 Assert.Equal(name, host.CreateActivity(name).Name);
             }
+            // The designer lists each activity under its own title.
+            Assert.Equal(names.Length, names.Select(x => host.CreateActivity(x).DisplayText.Value).Distinct().Count());
         }
     }
 }

@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using OrchardCore.Modules;
 using OrchardCore.Workflows.Models;
@@ -80,6 +81,9 @@ namespace Summary.Lanvelor.Tests
         private WebApplication _app;
 
         public string Address { get; private set; }
+
+        // The records of the replacement's database.
+        public AccountingApi.Database Database => _app.Services.GetRequiredService<Dictionary<string, AccountingApi.Database>>()["Shop1405"];
 
         public async Task InitializeAsync()
         {

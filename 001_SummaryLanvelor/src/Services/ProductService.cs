@@ -233,6 +233,7 @@ Where
             if (buyPriceEditable) productInfo.Add("BuyPrice", buyPrice);
             if (sellPriceEditable) productInfo.Add("SellPrice", sellPrice);
             if (isActiveEditable) productInfo.Add("IsActive", isActive);
+            if (mainGroupEditable || sideGroupEditable) productInfo.Add("SideGroupErpCode", await FindOrCreateSideGroupAsync(sideGroup, mainGroup, token));
             var data = new { Directive = new[] { productInfo } };
             var response = await _client.SendPutRequestAsync<UpdateProductResponseInfo>($"{_options.ApiAddress}/Product", data, new KeyValuePair<string, string>("Authorization", token));
             if (response.Failure != null) throw new NotImplementedException(response.Failure.Error);
@@ -245,9 +246,7 @@ Where
         public async Task CreateAsync(string username, string password, string dbname, string subject, float buyPrice, float sellPrice, bool isActive, string sideGroup, string mainGroup, string code)
         {
             var token = await _public.GenerateTokenAsync(new UserRequestInfo { UserName = username, Password = password, DbName = dbname });
-            var sideGroups = await GetSideGroupsAsync(token);
-            var sideGroupErpCode = sideGroups.FirstOrDefault(x => (x.MainGroupErpcode == mainGroup || x.MainGroupName == mainGroup) && (x.ErpCode == sideGroup || x.Name == sideGroup))?.ErpCode;
-            sideGroupErpCode = string.IsNullOrWhiteSpace(sideGroupErpCode) ? await CreateNewSideGroupAsync(sideGroup, mainGroup, token) : sideGroupErpCode;
+            var sideGroupErpCode = await FindOrCreateSideGroupAsync(sideGroup, mainGroup, token);
             var data = new { Directive = new[] { new Dictionary<string, object>() { { "Name", subject }, { "BuyPrice", buyPrice }, { "SellPrice", sellPrice }, { "IsActive", isActive }, { "SideGroupErpCode", sideGroupErpCode }, { "Code", code } } } };
             var response = await _client.SendPostRequestAsync<CreateProductResponseInfo>($"{_options.ApiAddress}/Product", data, new KeyValuePair<string, string>("Authorization", token), contentType: "application/json");
             if (response.Failure != null) throw new NotImplementedException(response.Failure.Error);
@@ -269,6 +268,16 @@ Where
         private bool ConnectionIsValid => !string.IsNullOrWhiteSpace(_options.ConnectionString) && !string.IsNullOrWhiteSpace(_options.Organizations) && _options.AllowToRunCUProductEvent && _options.NumberOfEventsPerReuqest > 0;
 
         #region "Private methods"
+        /// <summary>
+        /// The side group matched by code or name, within a main group matched by code or name;
+        /// created first when there is none.
+        /// </summary>
+        private async Task<string> FindOrCreateSideGroupAsync(string sideGroup, string mainGroup, string token)
+        {
+            var sideGroups = await GetSideGroupsAsync(token);
+            var sideGroupErpCode = sideGroups.FirstOrDefault(x => (x.MainGroupErpcode == mainGroup || x.MainGroupName == mainGroup) && (x.ErpCode == sideGroup || x.Name == sideGroup))?.ErpCode;
+            return string.IsNullOrWhiteSpace(sideGroupErpCode) ? await CreateNewSideGroupAsync(sideGroup, mainGroup, token) : sideGroupErpCode;
+        }
         private async Task<IList<ProductSideGroupInfo>> GetSideGroupsAsync(string token)
         {
             var response = await _client.SendGetRequestAsync<GetProductSideGroupsResponseInfo>($"{_options.ApiAddress}/SideGroup", new KeyValuePair<string, string>("Authorization", token));

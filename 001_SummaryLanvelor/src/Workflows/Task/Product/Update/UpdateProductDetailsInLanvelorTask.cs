@@ -34,7 +34,7 @@ namespace Summary.Lanvelor.Workflows.Task.Product.Update
 
         public override string Name => nameof(UpdateProductDetailsInLanvelorTask);
 
-        public override LocalizedString DisplayText => T["جستجو و افزدون فیلدهای محصول به فرآیند"];
+        public override LocalizedString DisplayText => T[Lanvelor.Localize.SubjectOfUpdateProduct];
 
         public override LocalizedString Category => T["Lanvelor"];
 
