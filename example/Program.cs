@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Microsoft.AspNetCore.Mvc.ModelBinding;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using OrchardCore.Modules;
@@ -78,6 +79,12 @@ namespace Summary.Lanvelor.Example
             }
         }
 
+        // Errors
+        private static IEnumerable<string> Errors(ModelStateDictionary state)
+        {
+            return state.SelectMany(x => x.Value.Errors.Select(e => $"{x.Key}: {e.ErrorMessage}"));
+        }
+
         // Settings
         private static async Task<int> Settings(ModuleHost host, string user, string file)
         {
@@ -90,9 +97,9 @@ namespace Summary.Lanvelor.Example
             var (editor, state) = await host.PostSettingsAsync("Lanvelor", form);
             if (!state.IsValid)
             {
-                foreach (var error in state.Where(x => x.Value.Errors.Count > 0))
+                foreach (var error in Errors(state))
                 {
-                    Console.Error.WriteLine($"{error.Key}: {string.Join(" ", error.Value.Errors.Select(x => x.ErrorMessage))}");
+                    Console.Error.WriteLine(error);
                 }
                 Console.Error.WriteLine("Not saved.");
                 return 1;
@@ -114,8 +121,7 @@ namespace Summary.Lanvelor.Example
                 var state = await host.ConfigureActivityAsync(activity, form);
                 if (!state.IsValid)
                 {
-                    var errors = state.SelectMany(x => x.Value.Errors.Select(e => $"{x.Key}: {e.ErrorMessage}"));
-                    Console.Error.WriteLine($"{activity.Name} refused: {string.Join(" ", errors)}");
+                    Console.Error.WriteLine($"{activity.Name} refused: {string.Join(" ", Errors(state))}");
                     return 1;
                 }
                 var result = await host.ExecuteAsync(activity, context);

@@ -214,7 +214,6 @@ namespace OrchardCore.Workflows.Helpers
         public static IServiceCollection AddActivity<TActivity, TDriver>(this IServiceCollection services)
             where TActivity : class, IActivity where TDriver : class, IActivityDisplayDriver
         {
-            services.AddTransient<TActivity>();
             services.AddTransient<IActivity, TActivity>();
             services.AddScoped<IActivityDisplayDriver, TDriver>();
             return services;

@@ -31,6 +31,14 @@ namespace Summary.Lanvelor.Tests
         private static WorkflowExecutionContext Input(params (string Key, object Value)[] values)
             => new WorkflowExecutionContext(values.ToDictionary(x => x.Key, x => x.Value));
 
+        // The product of that code, as GetProductDetails adds it to the input under "p".
+        private static async Task<IDictionary<string, object>> ReadProductAsync(TestHost test, string code)
+        {
+            var context = Input();
+            Assert.Equal("Done", await test.RunAsync("GetProductDetailsInLanvelorTask", new Dictionary<string, string> { ["Filter"] = code, ["Output"] = "p" }, context));
+            return context.Input;
+        }
+
         private static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8);
 
         [Fact]
@@ -117,12 +125,11 @@ namespace Summary.Lanvelor.Tests
                 ["MainGroup"] = mainGroup, ["SideGroup"] = "شیر پاکتی",
             }, Input()));
 
-            var context = Input();
-            Assert.Equal("Done", await test.RunAsync("GetProductDetailsInLanvelorTask", new Dictionary<string, string> { ["Filter"] = code, ["Output"] = "p" }, context));
-            Assert.Equal("شیر", context.Input["p.Name"]);
-            Assert.Equal(900f, context.Input["p.SellPrice"]);
-            Assert.Equal(mainGroup, context.Input["p.MainGroup.Name"]);
-            Assert.Equal("شیر پاکتی", context.Input["p.SideGroup.Name"]);
+            var product = await ReadProductAsync(test, code);
+            Assert.Equal("شیر", product["p.Name"]);
+            Assert.Equal(900f, product["p.SellPrice"]);
+            Assert.Equal(mainGroup, product["p.MainGroup.Name"]);
+            Assert.Equal("شیر پاکتی", product["p.SideGroup.Name"]);
         }
 
         [Fact]
@@ -142,12 +149,11 @@ namespace Summary.Lanvelor.Tests
                 ["MainGroup"] = "نوشیدنی", ["SideGroup"] = "آب گازدار " + code, ["SideGroupEditable"] = "true",
             }, Input(("erp", erpCode))));
 
-            var context = Input();
-            await test.RunAsync("GetProductDetailsInLanvelorTask", new Dictionary<string, string> { ["Filter"] = code, ["Output"] = "p" }, context);
-            Assert.Equal("new", context.Input["p.Name"]);
-            Assert.Equal(100f, context.Input["p.SellPrice"]);
-            Assert.Equal("آب گازدار " + code, context.Input["p.SideGroup.Name"]);
-            Assert.Equal("10", context.Input["p.MainGroup.ErpCode"]);
+            var product = await ReadProductAsync(test, code);
+            Assert.Equal("new", product["p.Name"]);
+            Assert.Equal(100f, product["p.SellPrice"]);
+            Assert.Equal("آب گازدار " + code, product["p.SideGroup.Name"]);
+            Assert.Equal("10", product["p.MainGroup.ErpCode"]);
         }
 
         private static Dictionary<string, string> Items(Dictionary<string, string> values)
