@@ -18,7 +18,7 @@ namespace Summary.Lanvelor.Example
     // Program
     public static class Program
     {
-        private const string Usage = "usage: Example [--site FILE] [--user NAME] menu | settings FILE | workflow FILE | trigger NAME KEY=VALUE... | sync";
+        private const string Usage = "usage: Example [--site FILE] [--user NAME] menu | settings [FILE] | view NAME | workflow FILE | trigger NAME KEY=VALUE... | sync";
 
         public static async Task<int> Main(string[] args)
         {
@@ -26,31 +26,42 @@ namespace Summary.Lanvelor.Example
             var site = Option(rest, "--site") ?? Path.Combine("App_Data", "site.json");
             var user = Option(rest, "--user") ?? ModuleHost.Administrator;
             using var host = new ModuleHost(typeof(Lanvelor).Assembly, site, user);
-            switch (rest.FirstOrDefault())
+            try
             {
-                case "menu":
-                    Print(await host.BuildMenuAsync("admin"), "");
-                    return 0;
-                case "settings" when rest.Count == 2:
-                    return await Settings(host, user, rest[1]);
-                case "workflow" when rest.Count == 2:
-                    return await Workflow(host, rest[1]);
-                case "trigger" when rest.Count >= 2:
-                    var input = rest.Skip(2).Select(x => x.Split('=', 2)).ToDictionary(x => x[0], x => (object)x.ElementAtOrDefault(1));
-                    var result = await host.TriggerEventAsync(rest[1], input);
-                    Console.WriteLine(result == null ? $"{rest[1]}: did not run" : $"{rest[1]}: ran, outcome {string.Join(", ", result.Outcomes)}");
-                    return 0;
-                case "sync":
-                    var events = await host.RunBackgroundTasksAsync();
-                    foreach (var (name, eventInput, outcome) in events)
-                    {
-                        Console.WriteLine($"{name}: {JsonConvert.SerializeObject(eventInput)} -> {string.Join(", ", outcome.Outcomes)}");
-                    }
-                    Console.WriteLine($"{events.Count} event(s) triggered");
-                    return 0;
-                default:
-                    Console.Error.WriteLine(Usage);
-                    return 2;
+                switch (rest.FirstOrDefault())
+                {
+                    case "menu":
+                        Print(await host.BuildMenuAsync("admin"), "");
+                        return 0;
+                    case "settings" when rest.Count <= 2:
+                        return await Settings(host, user, rest.ElementAtOrDefault(1));
+                    case "view" when rest.Count == 2:
+                        return await View(host, rest[1]);
+                    case "workflow" when rest.Count == 2:
+                        return await Workflow(host, rest[1]);
+                    case "trigger" when rest.Count >= 2:
+                        var input = rest.Skip(2).Select(x => x.Split('=', 2)).ToDictionary(x => x[0], x => (object)x.ElementAtOrDefault(1));
+                        var result = await host.TriggerEventAsync(rest[1], input);
+                        Console.WriteLine(result == null ? $"{rest[1]}: did not run" : $"{rest[1]}: ran, outcome {string.Join(", ", result.Outcomes)}");
+                        return 0;
+                    case "sync":
+                        var events = await host.RunBackgroundTasksAsync();
+                        foreach (var (name, eventInput, outcome) in events)
+                        {
+                            Console.WriteLine($"{name}: {JsonConvert.SerializeObject(eventInput)} -> {string.Join(", ", outcome.Outcomes)}");
+                        }
+                        Console.WriteLine($"{events.Count} event(s) triggered");
+                        return 0;
+                    default:
+                        Console.Error.WriteLine(Usage);
+                        return 2;
+                }
+            }
+            catch (ArgumentException e)
+            {
+                // An activity that no feature registers
+                Console.Error.WriteLine(e.Message);
+                return 1;
             }
         }
 
@@ -88,10 +99,16 @@ namespace Summary.Lanvelor.Example
         // Settings
         private static async Task<int> Settings(ModuleHost host, string user, string file)
         {
-            if (await host.OpenSettingsAsync("Lanvelor") == null)
+            var shape = await host.OpenSettingsAsync("Lanvelor");
+            if (shape == null)
             {
                 Console.Error.WriteLine($"{user} gets no Lanvelor settings editor.");
                 return 1;
+            }
+            if (file == null)
+            {
+                Console.WriteLine((await host.RenderShapeAsync(shape.ShapeType, shape.Model)).Trim());
+                return 0;
             }
             var form = JObject.Parse(File.ReadAllText(file)).Properties().ToDictionary(x => x.Name, x => x.Value.ToString());
             var (editor, state) = await host.PostSettingsAsync("Lanvelor", form);
@@ -106,6 +123,17 @@ namespace Summary.Lanvelor.Example
             }
             Console.WriteLine("Saved:");
             Console.WriteLine(JsonConvert.SerializeObject(editor.Model, Formatting.Indented));
+            return 0;
+        }
+
+        // View
+        private static async Task<int> View(ModuleHost host, string name)
+        {
+            foreach (var (kind, html) in await host.RenderActivityAsync(host.CreateActivity(name)))
+            {
+                Console.WriteLine($"--- {name} {kind} ---");
+                Console.WriteLine(html.Trim());
+            }
             return 0;
         }
 

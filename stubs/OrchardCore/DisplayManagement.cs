@@ -394,6 +394,17 @@ namespace OrchardCore.DisplayManagement.Razor
     {
         private IViewLocalizer _t;
 
-        public IViewLocalizer T => _t ??= Context.RequestServices.GetRequiredService<IViewLocalizer>();
+        public IViewLocalizer T
+        {
+            get
+            {
+                if (_t == null)
+                {
+                    _t = Context.RequestServices.GetRequiredService<IViewLocalizer>();
+                    (_t as Microsoft.AspNetCore.Mvc.ViewFeatures.IViewContextAware)?.Contextualize(ViewContext);
+                }
+                return _t;
+            }
+        }
     }
 }

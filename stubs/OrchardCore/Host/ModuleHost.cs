@@ -4,13 +4,26 @@
 // the tests both use it.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Security.Claims;
+using System.Text.Encodings.Web;
+using System.Text.Unicode;
 using System.Threading;
 using System.Threading.Tasks;
+using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Abstractions;
+using Microsoft.AspNetCore.Mvc.ApplicationParts;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
+using Microsoft.AspNetCore.Mvc.Razor;
+using Microsoft.AspNetCore.Mvc.Razor.Compilation;
+using Microsoft.AspNetCore.Mvc.Rendering;
+using Microsoft.AspNetCore.Mvc.ViewFeatures;
+using Microsoft.AspNetCore.Routing;
+using Microsoft.Extensions.FileProviders;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using OrchardCore.BackgroundTasks;
@@ -27,6 +40,7 @@ using OrchardCore.Workflows.Activities;
 using OrchardCore.Workflows.Display;
 using OrchardCore.Workflows.Models;
 using OrchardCore.Workflows.Services;
+using OrchardCore.Workflows.ViewModels;
 
 namespace OrchardCore.Modules
 {
@@ -109,6 +123,7 @@ namespace OrchardCore.Modules
             services.AddLogging(builder =>
             {
                 builder.AddFilter("System.Net.Http", LogLevel.Warning);
+                builder.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
                 if (_loggerProvider != null) builder.AddProvider(_loggerProvider);
                 else builder.AddSimpleConsole(x => x.SingleLine = true);
             });
@@ -122,6 +137,11 @@ namespace OrchardCore.Modules
             services.AddSingleton<IHttpContextAccessor>(_http);
             services.AddSingleton<TriggeredEvents>();
             services.AddScoped<IWorkflowManager, WorkflowManager>();
+            services.AddSingleton(new System.Diagnostics.DiagnosticListener("Microsoft.AspNetCore"));
+            services.AddSingleton<System.Diagnostics.DiagnosticSource>(x => x.GetRequiredService<System.Diagnostics.DiagnosticListener>());
+            services.AddWebEncoders(x => x.TextEncoderSettings = new TextEncoderSettings(UnicodeRanges.All));
+            services.AddControllersWithViews().AddApplicationPart(_module).AddViewLocalization();
+            services.AddSingleton<IWebHostEnvironment>(new HostEnvironment { ApplicationName = _module.GetName().Name });
 
             var startups = _module.GetTypes().Where(x => typeof(StartupBase).IsAssignableFrom(x) && !x.IsAbstract).ToList();
             foreach (var feature in Features)
@@ -218,6 +238,49 @@ namespace OrchardCore.Modules
             return updater.ModelState;
         }
 
+        /// <summary>
+        /// The activity's Thumbnail, Design and Edit HTML, as the workflow designer shows them; an
+        /// activity whose driver has no editor model has no Edit.
+        /// </summary>
+        public async Task<IList<(string Kind, string Html)>> RenderActivityAsync(IActivity activity)
+        {
+            var model = (dynamic)Activator.CreateInstance(typeof(ActivityViewModel<>).MakeGenericType(activity.GetType()));
+            model.Activity = (dynamic)activity;
+            var views = new List<(string, string)>
+            {
+                ("Thumbnail", await RenderShapeAsync($"{activity.Name}_Fields_Thumbnail", model)),
+                ("Design", await RenderShapeAsync($"{activity.Name}_Fields_Design", model)),
+            };
+            var editor = Services.GetServices<IActivityDisplayDriver>().First(x => x.ActivityType == activity.GetType()).BuildEditor(activity);
+            if (editor != null)
+            {
+                views.Add(("Edit", await RenderShapeAsync($"{activity.Name}_Fields_Edit", editor)));
+            }
+            return views;
+        }
+
+        /// <summary>
+        /// Renders the shape with the module's compiled view named after it (A_B_C is A.B.C.cshtml
+        /// under Views/Items or Views, whatever the case) through MVC's Razor view engine.
+        /// </summary>
+        public async Task<string> RenderShapeAsync(string shapeType, object model)
+        {
+            var file = shapeType.Replace('_', '.') + ".cshtml";
+            var views = new ViewsFeature();
+            Services.GetRequiredService<ApplicationPartManager>().PopulateFeature(views);
+            var path = views.ViewDescriptors.Select(x => x.RelativePath).FirstOrDefault(x =>
+                    string.Equals(x, "/Views/Items/" + file, StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(x, "/Views/" + file, StringComparison.OrdinalIgnoreCase))
+                ?? throw new InvalidOperationException($"No view is found for the shape {shapeType}.");
+            var view = Services.GetRequiredService<IRazorViewEngine>().GetView(null, path, isMainPage: true).EnsureSuccessful(null).View;
+            var context = new ActionContext(_http.HttpContext, new RouteData(), new ActionDescriptor());
+            var viewData = new ViewDataDictionary(Services.GetRequiredService<IModelMetadataProvider>(), context.ModelState) { Model = model };
+            using var writer = new StringWriter();
+            var tempData = Services.GetRequiredService<ITempDataDictionaryFactory>().GetTempData(_http.HttpContext);
+            await view.RenderAsync(new ViewContext(context, view, viewData, tempData, writer, new HtmlHelperOptions()));
+            return writer.ToString();
+        }
+
         public Task<ActivityExecutionResult> ExecuteAsync(IActivity activity, WorkflowExecutionContext context)
         {
             return activity.ExecuteAsync(context, new ActivityContext { Activity = activity });
@@ -246,6 +309,17 @@ namespace OrchardCore.Modules
         {
             _scope?.Dispose();
             _services?.Dispose();
+        }
+
+        // The web host's environment, which the view engine and the view localizer read.
+        private class HostEnvironment : IWebHostEnvironment
+        {
+            public string ApplicationName { get; set; }
+            public string EnvironmentName { get; set; } = "Production";
+            public string ContentRootPath { get; set; } = AppContext.BaseDirectory;
+            public IFileProvider ContentRootFileProvider { get; set; } = new NullFileProvider();
+            public string WebRootPath { get; set; } = AppContext.BaseDirectory;
+            public IFileProvider WebRootFileProvider { get; set; } = new NullFileProvider();
         }
 
         // The current request, one for the host's whole life rather than one per async flow.
