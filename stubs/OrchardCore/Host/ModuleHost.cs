@@ -16,10 +16,8 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Abstractions;
-using Microsoft.AspNetCore.Mvc.ApplicationParts;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
 using Microsoft.AspNetCore.Mvc.Razor;
-using Microsoft.AspNetCore.Mvc.Razor.Compilation;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.AspNetCore.Mvc.ViewFeatures;
 using Microsoft.AspNetCore.Routing;
@@ -232,9 +230,8 @@ namespace OrchardCore.Modules
         /// </summary>
         public async Task<ModelStateDictionary> ConfigureActivityAsync(IActivity activity, IDictionary<string, string> form)
         {
-            var driver = Services.GetServices<IActivityDisplayDriver>().First(x => x.ActivityType == activity.GetType());
             var updater = new FormUpdateModel(form);
-            await driver.UpdateEditorAsync(activity, updater);
+            await DriverOf(activity).UpdateEditorAsync(activity, updater);
             return updater.ModelState;
         }
 
@@ -251,7 +248,7 @@ namespace OrchardCore.Modules
                 ("Thumbnail", await RenderShapeAsync($"{activity.Name}_Fields_Thumbnail", model)),
                 ("Design", await RenderShapeAsync($"{activity.Name}_Fields_Design", model)),
             };
-            var editor = Services.GetServices<IActivityDisplayDriver>().First(x => x.ActivityType == activity.GetType()).BuildEditor(activity);
+            var editor = DriverOf(activity).BuildEditor(activity);
             if (editor != null)
             {
                 views.Add(("Edit", await RenderShapeAsync($"{activity.Name}_Fields_Edit", editor)));
@@ -261,24 +258,26 @@ namespace OrchardCore.Modules
 
         /// <summary>
         /// Renders the shape with the module's compiled view named after it (A_B_C is A.B.C.cshtml
-        /// under Views/Items or Views, whatever the case) through MVC's Razor view engine.
+        /// under Views/Items or Views; the view engine matches compiled views whatever the case).
         /// </summary>
         public async Task<string> RenderShapeAsync(string shapeType, object model)
         {
             var file = shapeType.Replace('_', '.') + ".cshtml";
-            var views = new ViewsFeature();
-            Services.GetRequiredService<ApplicationPartManager>().PopulateFeature(views);
-            var path = views.ViewDescriptors.Select(x => x.RelativePath).FirstOrDefault(x =>
-                    string.Equals(x, "/Views/Items/" + file, StringComparison.OrdinalIgnoreCase)
-                    || string.Equals(x, "/Views/" + file, StringComparison.OrdinalIgnoreCase))
-                ?? throw new InvalidOperationException($"No view is found for the shape {shapeType}.");
-            var view = Services.GetRequiredService<IRazorViewEngine>().GetView(null, path, isMainPage: true).EnsureSuccessful(null).View;
+            var engine = Services.GetRequiredService<IRazorViewEngine>();
+            var found = engine.GetView(null, "/Views/Items/" + file, isMainPage: true);
+            var view = (found.Success ? found : engine.GetView(null, "/Views/" + file, isMainPage: true)).EnsureSuccessful(null).View;
             var context = new ActionContext(_http.HttpContext, new RouteData(), new ActionDescriptor());
             var viewData = new ViewDataDictionary(Services.GetRequiredService<IModelMetadataProvider>(), context.ModelState) { Model = model };
             using var writer = new StringWriter();
             var tempData = Services.GetRequiredService<ITempDataDictionaryFactory>().GetTempData(_http.HttpContext);
             await view.RenderAsync(new ViewContext(context, view, viewData, tempData, writer, new HtmlHelperOptions()));
             return writer.ToString();
+        }
+
+        // The driver that edits the activity.
+        private IActivityDisplayDriver DriverOf(IActivity activity)
+        {
+            return Services.GetServices<IActivityDisplayDriver>().First(x => x.ActivityType == activity.GetType());
         }
 
         public Task<ActivityExecutionResult> ExecuteAsync(IActivity activity, WorkflowExecutionContext context)
