@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using OrchardCore.Workflows.Models;
 using Xunit;
@@ -79,12 +80,12 @@ namespace Summary.Lanvelor.Tests
         }
 
         [Fact]
-        public async Task GetIdentityDetailsByEndsNotFoundWhenTheDatabaseCannotBeReached()
+        public async Task GetIdentityDetailsByFailsWhenTheDatabaseCannotBeReached()
         {
             var test = await HostAsync();
             var values = new Dictionary<string, string> { ["SearchKind"] = "Mobile", ["Filter"] = "mobile", ["Output"] = "customer" };
 
-            Assert.Equal("NotFound", await test.RunAsync("GetIdentityDetailsByInLanvelorTask", values, Input(("mobile", "09120000001"))));
+            await Assert.ThrowsAnyAsync<System.Data.Common.DbException>(() => test.RunAsync("GetIdentityDetailsByInLanvelorTask", values, Input(("mobile", "09120000001"))));
         }
 
         [Fact]
@@ -104,26 +105,30 @@ namespace Summary.Lanvelor.Tests
         }
 
         [Fact]
-        public async Task CheckProductIsExistAnswersYesAndNo()
+        public async Task CheckProductIsExistAnswersYesAndNoAndTellsAWrongPassword()
         {
             var test = await HostAsync();
 
             Assert.Equal("Yes", await test.RunAsync("CheckProductIsExistInLanvelorTask", new Dictionary<string, string> { ["Search"] = "B100" }, Input()));
             Assert.Equal("No", await test.RunAsync("CheckProductIsExistInLanvelorTask", new Dictionary<string, string> { ["Search"] = "Z999" }, Input()));
+            Assert.Equal("Unauthorized", await test.RunAsync("CheckProductIsExistInLanvelorTask", new Dictionary<string, string> { ["Search"] = "B100", ["Password"] = "wrong" }, Input()));
         }
 
         [Fact]
-        public async Task CreateProductCreatesItsMissingGroupsFirstAndIsThenFound()
+        public async Task CreateProductCreatesItsMissingGroupsFirstAndIsThenFoundOrFails()
         {
             var test = await HostAsync();
             var code = "N" + Unique();
             var mainGroup = "لبنیات " + code;
-
-            Assert.Equal("Done", await test.RunAsync("CreateProductInLanvelorTask", new Dictionary<string, string>
+            var values = new Dictionary<string, string>
             {
                 ["Subject"] = "شیر", ["Code"] = code, ["BuyPrice"] = "700", ["SellPrice"] = "900", ["IsActive"] = "true",
-                ["MainGroup"] = mainGroup, ["SideGroup"] = "شیر پاکتی",
-            }, Input()));
+                ["MainGroup"] = mainGroup, ["SideGroup"] = "شیر پاکتی", ["Password"] = "wrong",
+            };
+
+            Assert.Equal("Failed", await test.RunAsync("CreateProductInLanvelorTask", values, Input()));
+            values.Remove("Password");
+            Assert.Equal("Done", await test.RunAsync("CreateProductInLanvelorTask", values, Input()));
 
             var product = await ReadProductAsync(test, code);
             Assert.Equal("شیر", product["p.Name"]);
@@ -168,6 +173,10 @@ namespace Summary.Lanvelor.Tests
             return values;
         }
 
+        // The record's time was taken on the 24-hour clock between start and now.
+        private static void AssertTakenSince(DateTime start, JsonNode record)
+            => Assert.InRange(TimeSpan.Parse((string)record["Time"]), start.TimeOfDay - TimeSpan.FromSeconds(1), DateTime.Now.TimeOfDay);
+
         private static WorkflowExecutionContext Order(object count, string firstCode = "A100")
             => Input(("customer", "C001"), ("items", count), ("item1.code", firstCode), ("item1.few", 2), ("item1.price", 5),
                 ("item2.code", "B100"), ("item2.few", "3"), ("item2.price", 7));
@@ -177,6 +186,7 @@ namespace Summary.Lanvelor.Tests
         {
             var test = await HostAsync();
             var context = Order(2);
+            var start = DateTime.Now;
 
             Assert.Equal("Done", await test.RunAsync("CreateNewInvoiceInLanvelorTask", Items(new Dictionary<string, string>
             {
@@ -192,6 +202,15 @@ namespace Summary.Lanvelor.Tests
             Assert.Equal(116000, (float)invoice["Nesiyeh"]);
             var items = invoice["Items"].AsArray().Select(x => ((string)x["ProductCode"], (float)x["Few"], (float)x["Price"])).ToList();
             Assert.Equal(new[] { ("5001", 2f, 12000f), ("5003", 3f, 30000f), ("5002", 2f, 1000f) }, items);
+            AssertTakenSince(start, invoice);
+
+            // The related price taken out of the main line's is not counted a second time: 11000 × 2 + 1000 × 2.
+            context = Order(1);
+            Assert.Equal("Done", await test.RunAsync("CreateNewInvoiceInLanvelorTask", Items(new Dictionary<string, string>
+            {
+                ["RelatedProductKey"] = "Other1", ["DecreasePricePerEveryProductKey"] = "true", ["GetPriceFromAccountingSystem"] = "true",
+            }), context));
+            Assert.Equal(24000, (float)_api.Database.Invoices.Single(x => (string)x["ErpCode"] == (string)context.Input["out.ErpCode"])["Nesiyeh"]);
         }
 
         [Fact]
@@ -211,6 +230,7 @@ namespace Summary.Lanvelor.Tests
         {
             var test = await HostAsync();
             var context = Order(1, " A-100 ");
+            var start = DateTime.Now;
 
             Assert.Equal("Done", await test.RunAsync("CreateQuoteInLanvelorTask", Items(new Dictionary<string, string>
             {
@@ -223,6 +243,10 @@ namespace Summary.Lanvelor.Tests
             Assert.Equal(300, (float)quote["Discount"]);
             var details = quote["Details"].AsArray().Select(x => ((string)x["Erpcode"], (float)x["Few"], (float)x["Price"])).ToList();
             Assert.Equal(new[] { ("5001", 2f, 11000f), ("5002", 2f, 1000f) }, details);
+            AssertTakenSince(start, quote);
+
+            // With no code pattern the codes are taken as they are.
+            Assert.Equal("Done", await test.RunAsync("CreateQuoteInLanvelorTask", Items(new Dictionary<string, string>()), Order(1)));
         }
     }
 }

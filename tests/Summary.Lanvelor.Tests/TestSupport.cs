@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
@@ -42,12 +43,15 @@ namespace Summary.Lanvelor.Tests
             Assert.True(state.IsValid);
         }
 
-        // Configures the activity through its editor, then runs it on the input.
+        // Configures the activity through its editor, then runs it on the input; each outcome must
+        // be one the activity declares, or the workflow has no branch to follow.
         public async Task<string> RunAsync(string name, Dictionary<string, string> values, WorkflowExecutionContext context)
         {
             var activity = Host.CreateActivity(name);
             Assert.True((await Host.ConfigureActivityAsync(activity, values)).IsValid);
-            return string.Join(",", (await Host.ExecuteAsync(activity, context)).Outcomes);
+            var outcomes = (await Host.ExecuteAsync(activity, context)).Outcomes;
+            Assert.Subset(activity.GetPossibleOutcomes(context, new ActivityContext { Activity = activity }).Select(x => x.Name).ToHashSet(), outcomes.ToHashSet());
+            return string.Join(",", outcomes);
         }
 
         public ILogger CreateLogger(string categoryName) => new Logger(this);

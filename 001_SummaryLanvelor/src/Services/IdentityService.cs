@@ -7,6 +7,7 @@ using Summary.Lanvelor.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Threading.Tasks;
 
 
@@ -100,7 +101,7 @@ namespace Summary.Lanvelor.Services
             var token = await _public.GenerateTokenAsync(user);
 
             var response = await _client.SendGetRequestAsync<GetIdentityExistResponseInfo>(
-                $"{_options.ApiAddress}/Customer?mobile={filter}", new KeyValuePair<string, string>("Authorization", token));
+                $"{_options.ApiAddress}/Customer?mobile={WebUtility.UrlEncode(filter)}", new KeyValuePair<string, string>("Authorization", token));
 
 
             // A null or empty customer list counts as not existing, and when several match, the
@@ -157,10 +158,6 @@ namespace Summary.Lanvelor.Services
                     // A null filter is sent as an empty string, and no match yields null.
                     var result = await connection.QueryFirstOrDefaultAsync<IdentityDbResponseInfo>(query + where, new { filter = filter ?? "" });
                     return result;
-                }
-                catch
-                {
-                    return null;
                 }
                 finally
                 {

@@ -157,11 +157,10 @@ namespace Summary.Lanvelor.Services
                             _ => 0
                         };
 
-                        if (getPriceFromAccountingSystem)
+                        if (getPriceFromAccountingSystem && !decreasePricePerEveryProductKey)
                         {
-                            // The related product's price is added to the credit amount even
-                            // though the main item's price was already counted for the same
-                            // quantity.
+                            // The related line adds its own price to the credit amount, unless it
+                            // is taken out of the main item's price, which was already counted.
                             nesiyeh += buyPrice * item.Few;
                         }
 
@@ -219,7 +218,7 @@ namespace Summary.Lanvelor.Services
                         Type = type,
                         Customer = customer,
                         Date = DateTime.Now.ToString("yyyy/MM/dd"),
-                        Time = DateTime.Now.ToString("hh:mm:ss"),
+                        Time = DateTime.Now.ToString("HH:mm:ss"),
                         Cash = cash,
                         CashSarfasl = cashSarfasl,
                         Bank = bank,
@@ -329,9 +328,9 @@ namespace Summary.Lanvelor.Services
             }
             catch (Exception ex)
             {
-                // Errors are logged and swallowed; callers cannot tell a failure from an empty
-                // result.
-                _logger.LogError(ex.Message, ex);
+                // Errors are logged with their exception and swallowed; callers cannot tell a
+                // failure from an empty result.
+                _logger.LogError(ex, ex.Message);
                 return new List<InvoiceResponseInfo>();
             }
             finally

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
+using System.Net;
 using System.Threading.Tasks;
 using Dapper;
 using Microsoft.Extensions.Logging;
@@ -38,7 +39,7 @@ namespace Summary.Lanvelor.Services
         public async Task<ProductDetailsResponseInfo> GetProductDetailsByAsync(string username, string password, string dbname, string filter)
         {
             var token = await _public.GenerateTokenAsync(new UserRequestInfo { UserName = username, Password = password, DbName = dbname });
-            var response = await _client.SendGetRequestAsync<GetProductDetailsResponseInfo>($"{_options.ApiAddress}/Product?Code={filter}", new KeyValuePair<string, string>("Authorization", token));
+            var response = await _client.SendGetRequestAsync<GetProductDetailsResponseInfo>($"{_options.ApiAddress}/Product?Code={WebUtility.UrlEncode(filter)}", new KeyValuePair<string, string>("Authorization", token));
             if (response.Product?.Any() == true)
                 return response.Product[0];
             throw new ArgumentException($"کد محصول «{filter}» در حسابداری هلو({dbname}) یافت نشد.");
@@ -79,7 +80,7 @@ namespace Summary.Lanvelor.Services
             }
             catch (Exception ex)
             {
-                _logger.LogError(ex.Message, ex);
+                _logger.LogError(ex, ex.Message);
                 return new List<ProductResponseInfo>();
             }
             finally
@@ -258,8 +259,8 @@ Where
         public async Task<bool> ExistAsync(string username, string password, string dbname, string search)
         {
             var token = await _public.GenerateTokenAsync(new UserRequestInfo { UserName = username, Password = password, DbName = dbname });
-            var response = await _client.SendGetRequestAsync<GetProductResponseInfo>($"{_options.ApiAddress}/Product?Code={search}", new KeyValuePair<string, string>("Authorization", token));
-            return response.Product.Any();
+            var response = await _client.SendGetRequestAsync<GetProductResponseInfo>($"{_options.ApiAddress}/Product?Code={WebUtility.UrlEncode(search)}", new KeyValuePair<string, string>("Authorization", token));
+            return response.Product?.Any() == true;
         }
 
         /// <summary>

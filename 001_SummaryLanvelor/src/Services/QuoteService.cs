@@ -94,13 +94,13 @@ namespace Summary.Lanvelor.Services
                 Directive = new[]{
                     new
                     {
-                        // Date and time come from the server's local clock. The "hh" format is a
-                        // 12-hour clock.
+                        // Date and time come from the server's local clock, the time on the
+                        // 24-hour clock.
                         FactorNo = id,
                         Sale = 1,
                         Customer = customer,
                         Date = DateTime.Now.ToString("yyyy/MM/dd"),
-                        Time = DateTime.Now.ToString("hh:mm:ss"),
+                        Time = DateTime.Now.ToString("HH:mm:ss"),
                         Discount = discount,
                         Details = details.Select(x => new { Erpcode = x.ProductCode, Few = x.Few, Price = x.Price })
                     }

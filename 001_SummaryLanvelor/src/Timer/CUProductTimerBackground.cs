@@ -17,9 +17,9 @@ namespace Summary.Lanvelor.Timer
 
 
     /// <summary>
-    /// The six-field cron schedule has a seconds column, so this runs every 15 seconds.
+    /// The five-field cron schedule runs this every minute, the scheduler's own tick.
     /// </summary>
-    [BackgroundTask(Schedule = "*/15 * * * * *")]
+    [BackgroundTask(Schedule = "* * * * *")]
     public class CUProductTimerBackground : IBackgroundTask
     {
         public async Task DoWorkAsync(IServiceProvider serviceProvider, CancellationToken cancellationToken)

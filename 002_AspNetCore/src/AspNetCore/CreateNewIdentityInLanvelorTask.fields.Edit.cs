@@ -173,7 +173,7 @@ namespace AspNetCore
     // wrapper keeps the row="Property" attribute because the script below finds each row with
     // closest('div[row="Property"]'). Renaming or dropping that attribute stops the script from
     // hiding or showing the row.
-    void RenderEditor(IHtmlContent property, object setting)
+    async Task RenderEditor(IHtmlContent property, object setting)
     {
         WriteLiteral(@"<div class=""form-group"" row=""Property"">
         <div class=""row align-items-center"">
@@ -181,7 +181,7 @@ namespace AspNetCore
                 ");
         Write(property);
         WriteLiteral("\r\n            </div>\r\n            <div class=\"col-md-6\">");
-        Write(DisplayAsync(Model.TaskEditor.Editor));
+        Write(await DisplayAsync(Model.TaskEditor.Editor));
         WriteLiteral("</div>\r\n            <div class=\"col-md-2 col-xl-4\">");
         Write(setting);
         WriteLiteral("</div>\r\n        </div>\r\n    </div>\r\n");
@@ -209,7 +209,7 @@ namespace AspNetCore
             BeginContext(5750, 167, false);
 #line 26 "/Views/Items/CreateNewIdentityInLanvelorTask.fields.Edit.cshtml"
 // The order of these calls is the order of the rows on the page.
-RenderEditor(Html.LabelFor(m => m.ID, new { @class = "col-form-label" }), lanvelor.IsCustomerCodeForFactor);
+await RenderEditor(Html.LabelFor(m => m.ID, new { @class = "col-form-label" }), lanvelor.IsCustomerCodeForFactor);
 
 #line default
 #line hidden
@@ -219,7 +219,7 @@ RenderEditor(Html.LabelFor(m => m.ID, new { @class = "col-form-label" }), lanvel
             EndContext();
             BeginContext(5924, 224, false);
 #line 27 "/Views/Items/CreateNewIdentityInLanvelorTask.fields.Edit.cshtml"
-RenderEditor(Html.LabelFor(m => m.Title, new { @class = "col-form-label" }), lanvelor.IsCustomerNameForFactor);
+await RenderEditor(Html.LabelFor(m => m.Title, new { @class = "col-form-label" }), lanvelor.IsCustomerNameForFactor);
 
 #line default
 #line hidden
@@ -229,7 +229,7 @@ RenderEditor(Html.LabelFor(m => m.Title, new { @class = "col-form-label" }), lan
             EndContext();
             BeginContext(6156, 221, false);
 #line 28 "/Views/Items/CreateNewIdentityInLanvelorTask.fields.Edit.cshtml"
-RenderEditor(Html.LabelFor(m => m.IsCustomer, new { @class = "col-form-label" }), lanvelor.IsCustomer);
+await RenderEditor(Html.LabelFor(m => m.IsCustomer, new { @class = "col-form-label" }), lanvelor.IsCustomer);
 
 #line default
 #line hidden
@@ -239,7 +239,7 @@ RenderEditor(Html.LabelFor(m => m.IsCustomer, new { @class = "col-form-label" })
             EndContext();
             BeginContext(6385, 219, false);
 #line 29 "/Views/Items/CreateNewIdentityInLanvelorTask.fields.Edit.cshtml"
-RenderEditor(Html.LabelFor(m => m.IsSupplyer, new { @class = "col-form-label" }), lanvelor.IsSupplyer);
+await RenderEditor(Html.LabelFor(m => m.IsSupplyer, new { @class = "col-form-label" }), lanvelor.IsSupplyer);
 
 #line default
 #line hidden
@@ -249,7 +249,7 @@ RenderEditor(Html.LabelFor(m => m.IsSupplyer, new { @class = "col-form-label" })
             EndContext();
             BeginContext(6612, 224, false);
 #line 30 "/Views/Items/CreateNewIdentityInLanvelorTask.fields.Edit.cshtml"
-RenderEditor(Html.LabelFor(m => m.IsBlackList, new { @class = "col-form-label" }), lanvelor.IsBlackList);
+await RenderEditor(Html.LabelFor(m => m.IsBlackList, new { @class = "col-form-label" }), lanvelor.IsBlackList);
 
 #line default
 #line hidden
@@ -261,7 +261,7 @@ RenderEditor(Html.LabelFor(m => m.IsBlackList, new { @class = "col-form-label" }
 #line 31 "/Views/Items/CreateNewIdentityInLanvelorTask.fields.Edit.cshtml"
 // This row is shown only while the IsCustomer switch is checked. The script's
 // showHideAccountHolder hides it otherwise.
-RenderEditor(Html.LabelFor(m => m.BedId, new { @class = "col-form-label" }), lanvelor.IsDebtorAccountCodeForAccounting);
+await RenderEditor(Html.LabelFor(m => m.BedId, new { @class = "col-form-label" }), lanvelor.IsDebtorAccountCodeForAccounting);
 
 #line default
 #line hidden
@@ -272,7 +272,7 @@ RenderEditor(Html.LabelFor(m => m.BedId, new { @class = "col-form-label" }), lan
             BeginContext(7074, 191, false);
 #line 32 "/Views/Items/CreateNewIdentityInLanvelorTask.fields.Edit.cshtml"
 // Both ledger code rows take the same IsTafsilCode setting.
-RenderEditor(Html.LabelFor(m => m.TafsiliCodeCode, new { @class = "col-form-label" }), lanvelor.IsTafsilCode);
+await RenderEditor(Html.LabelFor(m => m.TafsiliCodeCode, new { @class = "col-form-label" }), lanvelor.IsTafsilCode);
 
 #line default
 #line hidden
@@ -282,7 +282,7 @@ RenderEditor(Html.LabelFor(m => m.TafsiliCodeCode, new { @class = "col-form-labe
             EndContext();
             BeginContext(7273, 224, false);
 #line 34 "/Views/Items/CreateNewIdentityInLanvelorTask.fields.Edit.cshtml"
-RenderEditor(Html.LabelFor(m => m.CreditTafsiliCodeCode, new { @class = "col-form-label" }), lanvelor.IsTafsilCode);
+await RenderEditor(Html.LabelFor(m => m.CreditTafsiliCodeCode, new { @class = "col-form-label" }), lanvelor.IsTafsilCode);
 
 #line default
 #line hidden
@@ -292,7 +292,7 @@ RenderEditor(Html.LabelFor(m => m.CreditTafsiliCodeCode, new { @class = "col-for
             EndContext();
             BeginContext(7505, 229, false);
 #line 36 "/Views/Items/CreateNewIdentityInLanvelorTask.fields.Edit.cshtml"
-RenderEditor(Html.LabelFor(m => m.NationalCode, new { @class = "col-form-label" }), lanvelor.IsNationalCodeForAccounting);
+await RenderEditor(Html.LabelFor(m => m.NationalCode, new { @class = "col-form-label" }), lanvelor.IsNationalCodeForAccounting);
 
 #line default
 #line hidden

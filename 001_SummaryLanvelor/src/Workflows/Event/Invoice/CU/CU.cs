@@ -80,9 +80,9 @@ namespace Summary.Lanvelor.Workflows.Event.Invoice.CU
 namespace Summary.Lanvelor.Timer
 {
     /// <summary>
-    /// The six-field cron schedule has a seconds column, so this runs every 30 seconds.
+    /// The five-field cron schedule runs this every minute, the scheduler's own tick.
     /// </summary>
-    [BackgroundTask(Schedule = "*/30 * * * * *")]
+    [BackgroundTask(Schedule = "* * * * *")]
     public class CUInvoiceTimerBackground : IBackgroundTask
     {
         public async Task DoWorkAsync(IServiceProvider serviceProvider, CancellationToken cancellationToken)
@@ -111,7 +111,7 @@ namespace Summary.Lanvelor.Timer
                     { "Lanvelor.Invoice.IdentityId",  Invoice.IdentityId },
                     { "Lanvelor.Invoice.FiscalYear",  Invoice.FiscalYear },
                     { "Lanvelor.Invoice.Organization",  Invoice.Organization },
-                    { "Lanvelor.Invoice.LastModify", Invoice.LastModify.ToString("MM/dd/yyyy hh:mm:ss") }
+                    { "Lanvelor.Invoice.LastModify", Invoice.LastModify.ToString("MM/dd/yyyy HH:mm:ss") }
                 });
             }
         }

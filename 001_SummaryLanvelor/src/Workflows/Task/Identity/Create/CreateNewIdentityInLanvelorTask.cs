@@ -246,7 +246,7 @@ namespace Summary.Lanvelor.Workflows.Task.Identity.Create
 
         CreateNewIdentityRequestInfo Identity = new()
         {
-            Id=DateTime.Now.ToString("yyMMddhhmmssffff"),
+            Id=DateTime.Now.ToString("yyMMddHHmmssffff"),
             Code=code,
             Name=name,
             IsPurchaser=isPurchaser,

@@ -268,9 +268,8 @@ namespace Summary.Lanvelor.Workflows.Task.Invoice.Create
                 }
 
                 // The first argument is a timestamp in two-digit year down to ten-thousandths of a
-                // second; "hh" is the 12-hour clock, so morning and afternoon times share the same
-                // digits.
-                var response = await _invoice.CreateNewInvoiceAsync(DateTime.Now.ToString("yyMMddhhmmssffff"), username, password, dbname, type, customer, cash, cashSarfasl, bank, bankSarfasl, nesiyeh, discount, kind, details, relatedProductKey, decreasePricePerEveryProductKey, getPriceFromAccountingSystem, getAccountingSystemPriceKey);
+                // second, on the 24-hour clock.
+                var response = await _invoice.CreateNewInvoiceAsync(DateTime.Now.ToString("yyMMddHHmmssffff"), username, password, dbname, type, customer, cash, cashSarfasl, bank, bankSarfasl, nesiyeh, discount, kind, details, relatedProductKey, decreasePricePerEveryProductKey, getPriceFromAccountingSystem, getAccountingSystemPriceKey);
                 // Results are written only after a successful call, so a later step sees no output
                 // keys on Unauthorized or Failed.
                 workflowContext.Input[$"{Output}.ErpCode"] = response.ErpCode;

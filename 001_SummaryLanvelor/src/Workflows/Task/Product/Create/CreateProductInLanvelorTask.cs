@@ -1,4 +1,5 @@
 using Summary.Lanvelor.Services;
+using System;
 using System.Collections.Generic;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Logging;
@@ -46,8 +47,6 @@ namespace Summary.Lanvelor.Workflows.Task.Product.Create
 
         public override IEnumerable<Outcome> GetPossibleOutcomes(WorkflowExecutionContext workflowContext, ActivityContext activityContext)
         {
-            // Done is the only outcome ExecuteAsync returns; Failed is declared but nothing here
-            // produces it.
             return Outcomes(T["Done"], T["Failed"]);
         }
         public WorkflowExpression<string> UserName
@@ -111,39 +110,46 @@ namespace Summary.Lanvelor.Workflows.Task.Product.Create
         }
 
         /// <summary>
-        /// No try/catch here, so errors from CreateAsync, login failures included, propagate out of
-        /// the activity instead of choosing an outcome.
+        /// Errors from CreateAsync, login failures included, end in Failed.
         /// </summary>
         public override async System.Threading.Tasks.Task<ActivityExecutionResult> ExecuteAsync(WorkflowExecutionContext workflowContext, ActivityContext activityContext)
         {
-            var username = workflowContext.GetInputOrDefault(UserName.Expression);
-            var password = workflowContext.GetInputOrDefault(Password.Expression);
-            var dbname = workflowContext.GetInputOrDefault(DbName.Expression);
-            var subject = workflowContext.GetInputOrDefault(Subject.Expression);
-            // A price that does not convert to float becomes 0, e.g. an empty BuyPrice sends 0
-            // rather than failing.
-            var buyPrice = workflowContext.GetInputOrDefault(BuyPrice.Expression).ConvertTo<float>() ?? 0;
-            var sellPrice = workflowContext.GetInputOrDefault(SellPrice.Expression).ConvertTo<float>() ?? 0;
-            // IsActive is passed as a boolean derived from the resolved string.
-            var isActive = workflowContext.GetInputOrDefault(IsActive.Expression).ToBoolean();
-            var sideGroup = workflowContext.GetInputOrDefault(SideGroup.Expression);
-            var mainGroup = workflowContext.GetInputOrDefault(MainGroup.Expression);
-            var code = workflowContext.GetInputOrDefault(Code.Expression);
+            try
+            {
+                var username = workflowContext.GetInputOrDefault(UserName.Expression);
+                var password = workflowContext.GetInputOrDefault(Password.Expression);
+                var dbname = workflowContext.GetInputOrDefault(DbName.Expression);
+                var subject = workflowContext.GetInputOrDefault(Subject.Expression);
+                // A price that does not convert to float becomes 0, e.g. an empty BuyPrice sends 0
+                // rather than failing.
+                var buyPrice = workflowContext.GetInputOrDefault(BuyPrice.Expression).ConvertTo<float>() ?? 0;
+                var sellPrice = workflowContext.GetInputOrDefault(SellPrice.Expression).ConvertTo<float>() ?? 0;
+                // IsActive is passed as a boolean derived from the resolved string.
+                var isActive = workflowContext.GetInputOrDefault(IsActive.Expression).ToBoolean();
+                var sideGroup = workflowContext.GetInputOrDefault(SideGroup.Expression);
+                var mainGroup = workflowContext.GetInputOrDefault(MainGroup.Expression);
+                var code = workflowContext.GetInputOrDefault(Code.Expression);
 
-            await _product.CreateAsync(
-                username: username,
-                password: password,
-                dbname: dbname,
-                subject: subject,
-                buyPrice: buyPrice,
-                sellPrice: sellPrice,
-                isActive: isActive,
-                sideGroup: sideGroup,
-                mainGroup: mainGroup,
-                code: code);
+                await _product.CreateAsync(
+                    username: username,
+                    password: password,
+                    dbname: dbname,
+                    subject: subject,
+                    buyPrice: buyPrice,
+                    sellPrice: sellPrice,
+                    isActive: isActive,
+                    sideGroup: sideGroup,
+                    mainGroup: mainGroup,
+                    code: code);
 
-            // Reached only if CreateAsync completed without throwing.
-            return Outcomes("Done");
+                // Reached only if CreateAsync completed without throwing.
+                return Outcomes("Done");
+            }
+            catch (Exception ex)
+            {
+                _logger.LogError(ex, ex.Message);
+                return Outcomes("Failed");
+            }
         }
     }
 }

@@ -46,9 +46,7 @@ namespace Summary.Lanvelor.Workflows.Task.Product.Exist
 
         public override IEnumerable<Outcome> GetPossibleOutcomes(WorkflowExecutionContext workflowContext, ActivityContext activityContext)
         {
-            // Only Yes and No are declared, yet ExecuteAsync can also return Unauthorized and
-            // Failed; those two cannot be connected in the designer as written.
-            return Outcomes(T["Yes"], T["No"]);
+            return Outcomes(T["Yes"], T["No"], T["Unauthorized"], T["Failed"]);
         }
         public WorkflowExpression<string> UserName
         {

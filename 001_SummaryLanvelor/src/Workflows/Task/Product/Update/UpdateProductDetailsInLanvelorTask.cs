@@ -190,6 +190,11 @@ namespace Summary.Lanvelor.Workflows.Task.Product.Update
 
                 return Outcomes("Done");
             }
+            catch (LoginException ex)
+            {
+                _logger.LogError(ex, ex.Message);
+                return Outcomes("Unauthorized");
+            }
             catch (Exception ex)
             {
                 _logger.LogError(ex, ex.Message);

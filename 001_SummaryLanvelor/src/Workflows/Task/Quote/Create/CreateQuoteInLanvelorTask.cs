@@ -200,12 +200,13 @@ namespace Summary.Lanvelor.Workflows.Task.Quote.Create
                     {
                         Few = workflowContext.GetInputOrDefault(few).ConvertTo<float>().GetValueOrDefault(),
                         Price = getPriceFromAccountingSystem ? 0 : workflowContext.GetInputOrDefault(price).ConvertTo<float>().GetValueOrDefault(),
-                        ProductCode = Regex.Replace(workflowContext.GetInputOrDefault(code), ProductCodeRegexFormat.Expression, string.Empty)
+                        ProductCode = Regex.Replace(workflowContext.GetInputOrDefault(code) ?? string.Empty, ProductCodeRegexFormat.Expression ?? string.Empty, string.Empty)
                     });
                 }
 
-                // The first argument is a string built from the current local time.
-                var response = await _quote.CreateQuoteAsync(DateTime.Now.ToString("yyMMddhhmmssffff"), username, password, dbname, type, customer, discount, details, relatedProductKey, decreasePricePerEveryProductKey, getPriceFromAccountingSystem, getAccountingSystemPriceKey);
+                // The first argument is a string built from the current local time, on the 24-hour
+                // clock.
+                var response = await _quote.CreateQuoteAsync(DateTime.Now.ToString("yyMMddHHmmssffff"), username, password, dbname, type, customer, discount, details, relatedProductKey, decreasePricePerEveryProductKey, getPriceFromAccountingSystem, getAccountingSystemPriceKey);
 
                 // The result is stored under Output plus ".ErpCode". For example, Output "Quote"
                 // gives "Quote.ErpCode".
