@@ -106,12 +106,12 @@ namespace Summary.Lanvelor.Services
 
             // A null or empty customer list counts as not existing, and when several match, the
             // first one is returned.
-            var identity_exist = response.Customer?.Any() ?? false;
+            var identityExist = response.Customer?.Any() ?? false;
 
             return new IdentityExistResponseInfo
             {
-                Exist = identity_exist,
-                Identity = identity_exist ? response.Customer[0] : null
+                Exist = identityExist,
+                Identity = identityExist ? response.Customer[0] : null
             };
         }
 

@@ -85,7 +85,7 @@ namespace Summary.Lanvelor.Services
             bool getPriceFromAccountingSystem,
             string getAccountingSystemPriceKey)
         {
-            var _details = new List<InvoiceDetailsRequestInfo>();
+            var relatedDetails = new List<InvoiceDetailsRequestInfo>();
 
             foreach (var item in details)
             {
@@ -96,11 +96,11 @@ namespace Summary.Lanvelor.Services
 
                 #endregion
 
-                #region Get buy price from Accounting System Or Set price 0
+                #region Get price from Accounting System Or Set price 0
 
                 // Unknown keys, including null, give a price of 0; both Persian spellings of the
                 // last-buy-price label map to the same field.
-                float buyPrice = getAccountingSystemPriceKey switch
+                float price = getAccountingSystemPriceKey switch
                 {
                     "اخرین قیمت خرید" or "آخرین قیمت خرید" => product.LastBuyPrice,
                     "قیمت فروش" or "SellPrice" => product.SellPrice,
@@ -116,8 +116,8 @@ namespace Summary.Lanvelor.Services
                 // nesiyeh.
                 if (getPriceFromAccountingSystem)
                 {
-                    item.Price = buyPrice;
-                    nesiyeh += buyPrice * item.Few;
+                    item.Price = price;
+                    nesiyeh += price * item.Few;
                 }
 
                 #endregion
@@ -144,9 +144,9 @@ namespace Summary.Lanvelor.Services
                         if (relatedProduct.Few < item.Few)
                             continue;
 
-                        #region Get buy price from Accounting System Or Set price 0
+                        #region Get price from Accounting System Or Set price 0
 
-                        buyPrice = getAccountingSystemPriceKey switch
+                        price = getAccountingSystemPriceKey switch
                         {
                             "اخرین قیمت خرید" or "آخرین قیمت خرید" => relatedProduct.LastBuyPrice,
                             "قیمت فروش" or "SellPrice" => relatedProduct.SellPrice,
@@ -161,7 +161,7 @@ namespace Summary.Lanvelor.Services
                         {
                             // The related line adds its own price to the credit amount, unless it
                             // is taken out of the main item's price, which was already counted.
-                            nesiyeh += buyPrice * item.Few;
+                            nesiyeh += price * item.Few;
                         }
 
                         #endregion
@@ -171,17 +171,17 @@ namespace Summary.Lanvelor.Services
                         // leaves 30000 on the main line.
                         if (decreasePricePerEveryProductKey)
                         {
-                            item.Price -= buyPrice;
+                            item.Price -= price;
                         }
 
                         #region Add related to details
 
                         // The related product is sent as its own line with the same quantity as
                         // the item that links to it.
-                        _details.Add(new InvoiceDetailsRequestInfo()
+                        relatedDetails.Add(new InvoiceDetailsRequestInfo()
                         {
                             Few = item.Few,
-                            Price = buyPrice,
+                            Price = price,
                             ProductCode = relatedProduct.ErpCode
                         });
 
@@ -193,7 +193,7 @@ namespace Summary.Lanvelor.Services
 
             // Related lines are appended only after the loop, because adding them to the list
             // being enumerated would break the iteration.
-            details.AddRange(_details);
+            details.AddRange(relatedDetails);
 
             #region Prepare Client
 

@@ -17,8 +17,8 @@ namespace Summary.Lanvelor.Services
         private readonly IPublicService _public;
         private readonly LanvelorSettings _settings;
         private readonly IProductService _product;
-        private readonly ILogger<InvoiceService> _logger;
-        public QuoteService(HttpRequestClient client, IPublicService ipublic, IOptions<LanvelorSettings> options, IProductService product, ILogger<InvoiceService> logger)
+        private readonly ILogger<QuoteService> _logger;
+        public QuoteService(HttpRequestClient client, IPublicService ipublic, IOptions<LanvelorSettings> options, IProductService product, ILogger<QuoteService> logger)
         {
             _client = client;
             _public = ipublic;

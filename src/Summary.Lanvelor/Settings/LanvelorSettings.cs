@@ -130,20 +130,20 @@ namespace Summary.Lanvelor.Settings
         {
             // This blocks synchronously on the async site lookup, because
             // IConfigureOptions.Configure has no async form.
-            var _settings = _site.GetSiteSettingsAsync().GetAwaiter().GetResult().As<LanvelorSettings>();
+            var settings = _site.GetSiteSettingsAsync().GetAwaiter().GetResult().As<LanvelorSettings>();
 
-            options.ApiAddress = _settings.ApiAddress;
-            options.UserName = _settings.UserName;
-            options.Password = _settings.Password;
-            options.DbName = _settings.DbName;
-            options.ConnectionString = _settings.ConnectionString;
-            options.AllowToRunCUProductEvent = _settings.AllowToRunCUProductEvent;
-            options.AllowToRunCUInvoiceEvent = _settings.AllowToRunCUInvoiceEvent;
-            options.NumberOfEventsPerReuqest = _settings.NumberOfEventsPerReuqest;
-            options.Organizations = _settings.Organizations;
-            options.SideGroup = _settings.SideGroup;
-            options.AllowToSumDuplicateProductExist = _settings.AllowToSumDuplicateProductExist;
-            options.CurrentFiscalYear = _settings.CurrentFiscalYear;
+            options.ApiAddress = settings.ApiAddress;
+            options.UserName = settings.UserName;
+            options.Password = settings.Password;
+            options.DbName = settings.DbName;
+            options.ConnectionString = settings.ConnectionString;
+            options.AllowToRunCUProductEvent = settings.AllowToRunCUProductEvent;
+            options.AllowToRunCUInvoiceEvent = settings.AllowToRunCUInvoiceEvent;
+            options.NumberOfEventsPerReuqest = settings.NumberOfEventsPerReuqest;
+            options.Organizations = settings.Organizations;
+            options.SideGroup = settings.SideGroup;
+            options.AllowToSumDuplicateProductExist = settings.AllowToSumDuplicateProductExist;
+            options.CurrentFiscalYear = settings.CurrentFiscalYear;
         }
     }
 }

@@ -31,11 +31,11 @@ namespace Summary.Lanvelor.Workflows.Event.Invoice.CU
         public LanvelorCUInvoiceEvent(
             IStringLocalizer<LanvelorCUInvoiceEvent> t,
             ILogger<LanvelorCUInvoiceEvent> logger,
-            IInvoiceService Invoice)
+            IInvoiceService invoice)
         {
             T = t;
             _logger = logger;
-            _invoice = Invoice;
+            _invoice = invoice;
         }
 
         public override string Name => nameof(LanvelorCUInvoiceEvent);
@@ -99,19 +99,19 @@ namespace Summary.Lanvelor.Timer
 
             var workflow = serviceProvider.GetRequiredService<IWorkflowManager>();
 
-            foreach (var Invoice in invoices)
+            foreach (var invoice in invoices)
             {
                 // Trigger event to execute the workflows.
                 await workflow.TriggerEventAsync(nameof(LanvelorCUInvoiceEvent), input: new Dictionary<String, Object>
                 {
-                    { "Lanvelor.Invoice.Id", Invoice.Id },
-                    { "Lanvelor.Invoice.Number", Invoice.Number },
-                    { "Lanvelor.Invoice.Code",  Invoice.Code },
-                    { "Lanvelor.Invoice.Type",  Invoice.Type },
-                    { "Lanvelor.Invoice.IdentityId",  Invoice.IdentityId },
-                    { "Lanvelor.Invoice.FiscalYear",  Invoice.FiscalYear },
-                    { "Lanvelor.Invoice.Organization",  Invoice.Organization },
-                    { "Lanvelor.Invoice.LastModify", Invoice.LastModify.ToString("MM/dd/yyyy HH:mm:ss") }
+                    { "Lanvelor.Invoice.Id", invoice.Id },
+                    { "Lanvelor.Invoice.Number", invoice.Number },
+                    { "Lanvelor.Invoice.Code",  invoice.Code },
+                    { "Lanvelor.Invoice.Type",  invoice.Type },
+                    { "Lanvelor.Invoice.IdentityId",  invoice.IdentityId },
+                    { "Lanvelor.Invoice.FiscalYear",  invoice.FiscalYear },
+                    { "Lanvelor.Invoice.Organization",  invoice.Organization },
+                    { "Lanvelor.Invoice.LastModify", invoice.LastModify.ToString("MM/dd/yyyy HH:mm:ss") }
                 });
             }
         }

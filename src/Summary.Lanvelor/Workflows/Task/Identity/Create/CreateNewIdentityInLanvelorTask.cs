@@ -26,12 +26,12 @@ namespace Summary.Lanvelor.Workflows.Task.Identity.Create
         public CreateNewIdentityInLanvelorTask(
             IStringLocalizer<CreateNewIdentityInLanvelorTask> t,
             ILogger<CreateNewIdentityInLanvelorTask> logger,
-            IIdentityService Identity
+            IIdentityService identity
             )
         {
         T=t;
         _logger=logger;
-        _identity=Identity;
+        _identity=identity;
         }
 
         public override string Name => "CreateNewIdentityInLanvelorTask";
@@ -237,14 +237,14 @@ namespace Summary.Lanvelor.Workflows.Task.Identity.Create
                 };
 
         // Credentials and database name come from workflow input per run.
-        UserRequestInfo user_info = new()
+        UserRequestInfo userInfo = new()
         {
                 UserName = userName,
                 Password = password,
                 DbName = dbName
         };
 
-        CreateNewIdentityRequestInfo Identity = new()
+        CreateNewIdentityRequestInfo identity = new()
         {
             Id=DateTime.Now.ToString("yyMMddHHmmssffff"),
             Code=code,
@@ -268,7 +268,7 @@ namespace Summary.Lanvelor.Workflows.Task.Identity.Create
             Type=type
         };
 
-        var response=await _identity.CreateIdentityAsync(user_info,Identity);
+        var response=await _identity.CreateIdentityAsync(userInfo,identity);
 
         // Results go out under the prefix, e.g. Output "Party" gives "Party.Code",
         // "Party.ErpCode", "Party.BedSerfasl"; later steps use these exact spellings.

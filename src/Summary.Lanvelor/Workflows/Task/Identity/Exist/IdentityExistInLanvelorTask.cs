@@ -20,11 +20,11 @@ namespace Summary.Lanvelor.Workflows.Task.Identity.Exist
         private readonly IStringLocalizer<IdentityExistInLanvelorTask> T;
         private readonly ILogger<IdentityExistInLanvelorTask> _logger;
         private readonly IIdentityService _identity;
-        public IdentityExistInLanvelorTask(IStringLocalizer<IdentityExistInLanvelorTask> t, ILogger<IdentityExistInLanvelorTask> logger, IIdentityService Identity)
+        public IdentityExistInLanvelorTask(IStringLocalizer<IdentityExistInLanvelorTask> t, ILogger<IdentityExistInLanvelorTask> logger, IIdentityService identity)
         {
             T = t;
             _logger = logger;
-            _identity = Identity;
+            _identity = identity;
         }
 
         public override string Name => nameof(IdentityExistInLanvelorTask);
@@ -80,8 +80,8 @@ namespace Summary.Lanvelor.Workflows.Task.Identity.Exist
                 var dbname = workflowContext.GetInputOrDefault(DbName.Expression) ;
                 // The filter setting is a key into the workflow input, not the filter value
                 // itself.
-                var fitler = workflowContext.GetInputOrDefault(Filter);
-                var response = await _identity.IdentityExistAsync(username, password, dbname, fitler);
+                var filter = workflowContext.GetInputOrDefault(Filter);
+                var response = await _identity.IdentityExistAsync(username, password, dbname, filter);
                 // When no profile comes back every output key is still set, but to null, so later
                 // steps must check the outcome rather than the key's presence.
                 workflowContext.Input[$"{Output}.Code"] = response.Identity?.Code;

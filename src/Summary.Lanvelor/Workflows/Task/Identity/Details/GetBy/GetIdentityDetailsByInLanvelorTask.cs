@@ -24,12 +24,12 @@ namespace Summary.Lanvelor.Workflows.Task.Identity.Details.GetBy
         public GetIdentityDetailsByInLanvelorTask(
             IStringLocalizer<GetIdentityDetailsByInLanvelorTask> t,
             ILogger<GetIdentityDetailsByInLanvelorTask> logger,
-            IIdentityService Identity
+            IIdentityService identity
             )
         {
             T = t;
             _logger = logger;
-            _identity = Identity;
+            _identity = identity;
         }
 
         public override string Name => "GetIdentityDetailsByInLanvelorTask";
@@ -80,11 +80,11 @@ namespace Summary.Lanvelor.Workflows.Task.Identity.Details.GetBy
         {
             string? dbname = workflowContext.GetInputOrDefault(DbName);
 
-            string? fitler = workflowContext.GetInputOrDefault(Filter);
+            string? filter = workflowContext.GetInputOrDefault(Filter);
 
             // SearchKind is passed as stored; only the database name and filter go through input
             // lookup.
-            var response=await _identity.GetDetailsByAsync(dbname,SearchKind,fitler);
+            var response=await _identity.GetDetailsByAsync(dbname,SearchKind,filter);
 
             // A null response is the only path to NotFound; any exception from the service
             // propagates out of the task.
