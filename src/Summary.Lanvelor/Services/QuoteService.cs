@@ -32,7 +32,7 @@ namespace Summary.Lanvelor.Services
         /// </summary>
         public async Task<NewQuoteResponseInfo> CreateQuoteAsync(string id, string username, string password, string dbname, string type, string customer, float discount, IList<QuoteDetailsRequestInfo> details, string relatedProductKey, bool decreasePricePerEveryProductKey, bool getPriceFromAccountingSystem, string getAccountingSystemPriceKey)
         {
-            var validDetails = new List<QuoteDetailsRequestInfo>();
+            var relatedDetails = new List<QuoteDetailsRequestInfo>();
             // --- Start Calculating ---
             foreach (var item in details)
             {
@@ -79,13 +79,13 @@ namespace Summary.Lanvelor.Services
                         {
                             item.Price -= relatedPrice;
                         }
-                        validDetails.Add(new QuoteDetailsRequestInfo() { Few = item.Few, Price = relatedPrice, ProductCode = relatedProduct.ErpCode });
+                        relatedDetails.Add(new QuoteDetailsRequestInfo() { Few = item.Few, Price = relatedPrice, ProductCode = relatedProduct.ErpCode });
                     }
                 }
             }
             // Related lines are collected separately and appended only after the loop, because
             // details is still being enumerated inside it.
-            details.AddRange(validDetails);
+            details.AddRange(relatedDetails);
             // Each product lookup above generates its own token. This token is only for the
             // pre-invoice request.
             var token = await _public.GenerateTokenAsync(new UserRequestInfo { UserName = username, Password = password, DbName = dbname });
