@@ -257,7 +257,6 @@ namespace Summary.Lanvelor
         // BuildNavigationAsync
         public Task BuildNavigationAsync(string name, NavigationBuilder builder)
         {
-            // eq
             if (!string.Equals(name, "admin", StringComparison.OrdinalIgnoreCase))
             {
                 // Any navigation tree other than "admin" is left untouched, so the settings entry
@@ -662,7 +661,7 @@ namespace Summary.Lanvelor
         // LastModify
         public DateTime LastModify { get; set; }
 
-        // SellPrice6;
+        // SellPrice6
         public float SellPrice6 { get; set; }
     }
 

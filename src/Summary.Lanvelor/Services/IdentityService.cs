@@ -156,8 +156,7 @@ namespace Summary.Lanvelor.Services
                 {
                     await connection.OpenAsync();
                     // A null filter is sent as an empty string, and no match yields null.
-                    var result = await connection.QueryFirstOrDefaultAsync<IdentityDbResponseInfo>(query + where, new { filter = filter ?? "" });
-                    return result;
+                    return await connection.QueryFirstOrDefaultAsync<IdentityDbResponseInfo>(query + where, new { filter = filter ?? "" });
                 }
                 finally
                 {

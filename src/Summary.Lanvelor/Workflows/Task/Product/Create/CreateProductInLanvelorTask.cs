@@ -37,7 +37,7 @@ namespace Summary.Lanvelor.Workflows.Task.Product.Create
 
         public override LocalizedString DisplayText
         {
-            get => T[$"ایجاد محصول"];
+            get => T["ایجاد محصول"];
         }
 
         public override LocalizedString Category

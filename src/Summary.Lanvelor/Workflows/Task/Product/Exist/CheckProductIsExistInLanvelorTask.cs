@@ -36,7 +36,7 @@ namespace Summary.Lanvelor.Workflows.Task.Product.Exist
 
         public override LocalizedString DisplayText
         {
-            get => T[$"آیا محصول در حسابداری تعریف شده است؟"];
+            get => T["آیا محصول در حسابداری تعریف شده است؟"];
         }
 
         public override LocalizedString Category

@@ -37,7 +37,6 @@ namespace Summary.Lanvelor.Workflows.Task.Quote.Create
 
             // Load and save must stay symmetric: any field copied here but not written back in
             // UpdateActivity would be lost on save.
-            return;
         }
 
         // UpdateActivity
@@ -65,8 +64,6 @@ namespace Summary.Lanvelor.Workflows.Task.Quote.Create
             activity.GetPriceFromAccountingSystem = new WorkflowExpression<string>(model.GetPriceFromAccountingSystem);
             activity.GetAccountingSystemPriceKey = new WorkflowExpression<string>(model.GetAccountingSystemPriceKey);
             activity.ProductCodeRegexFormat = new WorkflowExpression<string>(model.ProductCodeRegexFormat);
-
-            return;
         }
     }
 }

@@ -36,7 +36,7 @@ namespace Summary.Lanvelor.Workflows.Task.Product.Get.Details
 
         public override LocalizedString DisplayText
         {
-            get => T[$"جستجو و افزدون فیلدهای محصول به فرآیند"];
+            get => T["جستجو و افزدون فیلدهای محصول به فرآیند"];
         }
 
         public override LocalizedString Category
